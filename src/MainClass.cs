@@ -18,7 +18,7 @@ internal partial class MainClass
 	{
 		list = new Dictionary<string, Assembly>();
 		rm = new ResourceManager("CSVOpener.PApplication", typeof(MainClass).Assembly);
-		AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleException);
+		AppDomain.CurrentDomain.UnhandledException += HandleException;
 		// Each bundled library is loaded from raw bytes and keyed by its full name; RunCode looks
 		// them up with exactly these strings.
 		Assembly assembly = Assembly.Load((byte[])rm.GetObject("utopiat.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
@@ -33,7 +33,7 @@ internal partial class MainClass
 		list[assembly.FullName] = assembly;
 		// The resolver is attached only after the table is filled, so names already loaded are
 		// answered from the table.
-		AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(Resolve);
+		AppDomain.CurrentDomain.AssemblyResolve += Resolve;
 	}
 
 	private static Assembly Resolve(object sender, ResolveEventArgs args)
@@ -77,7 +77,7 @@ internal partial class MainClass
 		list = PluginManager.GetResourceAssemblies(list);
 		// From here on, assemblies come only from the table handed back by PluginManager, so the
 		// resource-based resolver is removed.
-		System.AppDomain.CurrentDomain.AssemblyResolve -= Resolve;
+		AppDomain.CurrentDomain.AssemblyResolve -= Resolve;
 		PluginManager.LoadBaseLibrary();
 		PluginManager loader = new PluginManager();
 		loader.LoadAsStandard(list["utopiat.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "utopiat.Host.dll");
