@@ -68,8 +68,7 @@ internal partial class MainClass
 		sys.Application.EnableVisualStyles();
 		sys.Application.SetCompatibleTextRenderingDefault(false);
 		RuntimeHelper.InitApp();
-		MainClass app = new MainClass();
-		app.RunCode(args);
+		new MainClass().RunCode(args);
 	}
 
 	internal void RunCode(string[] args)
@@ -85,7 +84,6 @@ internal partial class MainClass
 		loader.LoadAsStandard(list["Produire.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Produire.WinControl.dll");
 		loader.LoadAsStandard(list["Produire.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Produire.Data.Base.dll");
 		loader.LoadAsStandard(list["Produire.Office, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Produire.Office.dll");
-		Assembly entryAssembly = Assembly.GetEntryAssembly();
 		// The notifier type is named by string, so Produire.WinControl must already be registered
 		// above.
 		ScriptEngine.SetMessageNotifierName("Produire.CoreLibrary.WinFormMessageNotifier, Produire.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
@@ -93,7 +91,7 @@ internal partial class MainClass
 		se.ApplicationArguments = args;
 		se.SetInvokeControl();
 		se.LoadAppResource("CSVOpener.PApplication");
-		SourceUnit file = SourceUnit.Load(entryAssembly, "CSVOpener", new string[]
+		SourceUnit file = SourceUnit.Load(Assembly.GetEntryAssembly(), "CSVOpener", new string[]
 		{
 			"csv_opener.rdrx",
 			"csv_clip.rdrx"
